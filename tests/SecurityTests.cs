@@ -47,7 +47,7 @@ namespace Security.Tests
         {
             CreateKeys(out string publicKey, out string privateKey);
             string partial = Convert.ToBase64String(new byte[100]);
-            Assert.ThrowsAny<ArgumentException>(() => RSAProcessor.RSADecrypt(privateKey, partial));
+            Assert.Throws<CryptographicException>(() => RSAProcessor.RSADecrypt(privateKey, partial));
         }
 
         [Fact]

@@ -39,6 +39,8 @@ namespace LibAlgorithm
             byte[] btSecret = Convert.FromBase64String(argDecryptString);
 
             btSecret = CRSAWrap.DecryptBuffer(xmlPrivateKey, btSecret);
+            if (btSecret == null)
+                throw new CryptographicException("The encrypted data length is not a multiple of the key length.");
             return UTF8Encoding.UTF8.GetString(btSecret);
 
         }

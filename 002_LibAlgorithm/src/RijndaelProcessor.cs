@@ -49,7 +49,7 @@ namespace LibAlgorithm
                     rijndael.IV = iv;
                     using (CryptoStream cs = new CryptoStream(memStream, rijndael.CreateEncryptor(), CryptoStreamMode.Write))
                     {
-                        byte[] btInputConv = Encoding.Default.GetBytes(argInput);
+                        byte[] btInputConv = Encoding.UTF8.GetBytes(argInput);
 
                         cs.Write(btInputConv, 0, btInputConv.Length);
                         cs.Flush();
@@ -81,7 +81,7 @@ namespace LibAlgorithm
                     rijndael.IV = iv;
                     using (CryptoStream cs = new CryptoStream(memStream, rijndael.CreateDecryptor(), CryptoStreamMode.Read))
                     {
-                        StreamReader sr = new StreamReader(cs, Encoding.Default);
+                        StreamReader sr = new StreamReader(cs, Encoding.UTF8);
                         strReturn = sr.ReadToEnd();
 
                         return strReturn;
