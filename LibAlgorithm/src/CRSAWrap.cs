@@ -14,7 +14,7 @@ namespace LibAlgorithm
         {
             int intKeyLength = 0;
             int intPerResLen = 0; //The number of original data each time.
-            int intLast = 0; //the loop count.
+            int intLoopCount = 0;
             int intEffective = 0;
             byte[] btOriginalBuffer;
             byte[] btEncrypted;
@@ -30,21 +30,21 @@ namespace LibAlgorithm
 
             if ((btSecret.Length % intPerResLen) != 0)
             {
-                intLast = btSecret.Length / intPerResLen + 1;
+                intLoopCount = btSecret.Length / intPerResLen + 1;
             }
             else
             {
-                intLast = btSecret.Length / intPerResLen;
+                intLoopCount = btSecret.Length / intPerResLen;
             }
 
 
             btOriginalBuffer = new byte[intPerResLen];
-            btReturn = new byte[intLast * intKeyLength];
+            btReturn = new byte[intLoopCount * intKeyLength];
 
             intEffective = 0;
-            for (int i = 0; i < intLast; i++, intEffective += intPerResLen)
+            for (int i = 0; i < intLoopCount; i++, intEffective += intPerResLen)
             {
-                if (i == (intLast - 1))
+                if (i == (intLoopCount - 1))
                 {
                     int intLeftLen = btSecret.Length - intEffective;
                     btOriginalBuffer = new byte[intLeftLen];
@@ -77,7 +77,7 @@ namespace LibAlgorithm
         {
             int intKeyLength = 0;
             int intPerResLen = 0;
-            int intOrignalDataLength = 0;
+            int intOriginalDataLength = 0;
             int intLoopCount = 0;
             RSACryptoServiceProvider rsaCrypto = new RSACryptoServiceProvider();
             byte[] btBuffer;
@@ -101,7 +101,7 @@ namespace LibAlgorithm
 
             Queue<byte[]> queueDecrypted = new Queue<byte[]>();
 
-            intOrignalDataLength = 0;
+            intOriginalDataLength = 0;
             for (int i = 0; i < intLoopCount; i++)
             {
                 Array.Copy(btEncryptedSecret, (i * intKeyLength), btBuffer, 0, intKeyLength);
@@ -109,7 +109,7 @@ namespace LibAlgorithm
                 btDecryptedBuffer = rsaCrypto.Decrypt(btBuffer, false);
                 queueDecrypted.Enqueue(btDecryptedBuffer);
 
-                intOrignalDataLength += intPerResLen;
+                intOriginalDataLength += intPerResLen;
             }
 
             int intFinallyLength = 0;

@@ -7,7 +7,7 @@ using System.IO;
 namespace LibAlgorithm
 {
     /// <summary>
-    /// Rijindael is a Block Encryption.
+    /// Rijndael is a Block Encryption.
     /// </summary>
     public class RijndaelProcessor
     {
@@ -19,16 +19,16 @@ namespace LibAlgorithm
         private static byte[] salt = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
         private static byte[] iv = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 
-        private static SymmetricAlgorithm CreateRijindael(string argKey, byte[] argSalt)
+        private static SymmetricAlgorithm CreateRijndael(string argKey, byte[] argSalt)
         {
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(argKey, argSalt, "SHA256", 1000);
-            SymmetricAlgorithm symetricAlg = Rijndael.Create(); 
-            symetricAlg.KeySize = 256;
-            symetricAlg.Key = pdb.GetBytes(256 / 8);
+            SymmetricAlgorithm symmetricAlg = Rijndael.Create(); 
+            symmetricAlg.KeySize = 256;
+            symmetricAlg.Key = pdb.GetBytes(256 / 8);
 
-            symetricAlg.Padding = PaddingMode.PKCS7;
+            symmetricAlg.Padding = PaddingMode.PKCS7;
 
-            return symetricAlg;
+            return symmetricAlg;
 
         }
 
@@ -43,7 +43,7 @@ namespace LibAlgorithm
 
             using (MemoryStream memStream = new MemoryStream())
             {
-                using (SymmetricAlgorithm rijndael = CreateRijindael(argKey, salt))
+                using (SymmetricAlgorithm rijndael = CreateRijndael(argKey, salt))
                 {
                     //CipherMode Not Specified.
                     rijndael.IV = iv;
@@ -76,7 +76,7 @@ namespace LibAlgorithm
 
             using (MemoryStream memStream = new MemoryStream(btAll))
             {
-                using (SymmetricAlgorithm rijndael = CreateRijindael(argKey, salt))
+                using (SymmetricAlgorithm rijndael = CreateRijndael(argKey, salt))
                 {
                     rijndael.IV = iv;
                     using (CryptoStream cs = new CryptoStream(memStream, rijndael.CreateDecryptor(), CryptoStreamMode.Read))
