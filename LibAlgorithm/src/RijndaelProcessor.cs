@@ -72,7 +72,6 @@ namespace LibAlgorithm
 
 
             byte[] btAll = Convert.FromBase64String(argInput);
-            string strReturn;
 
             using (MemoryStream memStream = new MemoryStream(btAll))
             {
@@ -82,9 +81,7 @@ namespace LibAlgorithm
                     using (CryptoStream cs = new CryptoStream(memStream, rijndael.CreateDecryptor(), CryptoStreamMode.Read))
                     {
                         StreamReader sr = new StreamReader(cs, Encoding.UTF8);
-                        strReturn = sr.ReadToEnd();
-
-                        return strReturn;
+                        return sr.ReadToEnd();
                     }
                 }
             }
